@@ -58,7 +58,7 @@ namespace Plugin
                 .Enrich.WithProperty("ReleaseVersion", Consts.ReleaseVersion)
                 .Enrich.WithProperty("ReleaseType", Consts.ReleaseType)
                 .WriteTo
-                .Http(Consts.ElkUrl)
+                .Http(Consts.ElkUrl, queueLimitBytes: null)
                 .WriteTo
                 .Sentry(item =>
                 {

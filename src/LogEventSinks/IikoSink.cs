@@ -22,11 +22,11 @@ namespace Plugin.LogEventSinks
             // A null format provider renders with the current culture.
             var logMessage = logEvent.RenderMessage(_formatProvider);
 
-            // Only Error and Information keep their level; Verbose, Debug, Warning and Fatal are
-            // all written as warnings.
-            if (logEvent.Level == LogEventLevel.Error && logEvent.Exception != null)
+            // Error and Fatal are written as errors and Information keeps its level; Verbose, Debug
+            // and Warning are all written as warnings.
+            if (logEvent.Level >= LogEventLevel.Error && logEvent.Exception != null)
                 PluginContext.Log.Error(logMessage, logEvent.Exception);
-            else if (logEvent.Level == LogEventLevel.Error)
+            else if (logEvent.Level >= LogEventLevel.Error)
                 PluginContext.Log.Error(logMessage);
             else if (logEvent.Level == LogEventLevel.Information)
                 PluginContext.Log.Info(logMessage);
