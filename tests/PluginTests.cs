@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Example;
-using Plugin;
 using Plugin.Extensions;
 using Resto.Front.Api;
 using Serilog;
