@@ -23,6 +23,12 @@ namespace Sentry.Serilog
     /// </summary>
     public sealed class SentrySink : ILogEventSink, IDisposable
     {
+        // Indexed by LogEventLevel: Verbose, Debug, Information, Warning, Error, Fatal.
+        private static readonly SentryLevel[] SentryLevels =
+            { SentryLevel.Debug, SentryLevel.Debug, SentryLevel.Info, SentryLevel.Warning, SentryLevel.Error, SentryLevel.Fatal };
+        private static readonly BreadcrumbLevel[] BreadcrumbLevels =
+            { BreadcrumbLevel.Debug, BreadcrumbLevel.Debug, BreadcrumbLevel.Info, BreadcrumbLevel.Warning, BreadcrumbLevel.Error, BreadcrumbLevel.Fatal };
+
         private readonly SentrySerilogOptions _options;
         private readonly IDisposable _sdk;
 
@@ -35,33 +41,15 @@ namespace Sentry.Serilog
         public void Emit(LogEvent logEvent)
         {
             var message = logEvent.RenderMessage();
-            var level = ToSentryLevel(logEvent.Level);
             if (logEvent.Level >= _options.MinimumEventLevel)
-                SentrySdk.CaptureEvent(new SentryEvent(logEvent.Exception) { Message = message, Level = level });
+                SentrySdk.CaptureEvent(new SentryEvent(logEvent.Exception) { Message = message, Level = SentryLevels[(int)logEvent.Level] });
             if (logEvent.Level >= _options.MinimumBreadcrumbLevel)
-                SentrySdk.AddBreadcrumb(message, level: (BreadcrumbLevel)Enum.Parse(typeof(BreadcrumbLevel), level.ToString()));
+                SentrySdk.AddBreadcrumb(message, level: BreadcrumbLevels[(int)logEvent.Level]);
         }
 
         public void Dispose()
         {
             _sdk.Dispose();
-        }
-
-        private static SentryLevel ToSentryLevel(LogEventLevel level)
-        {
-            switch (level)
-            {
-                case LogEventLevel.Fatal:
-                    return SentryLevel.Fatal;
-                case LogEventLevel.Error:
-                    return SentryLevel.Error;
-                case LogEventLevel.Warning:
-                    return SentryLevel.Warning;
-                case LogEventLevel.Information:
-                    return SentryLevel.Info;
-                default:
-                    return SentryLevel.Debug;
-            }
         }
     }
 
