@@ -65,7 +65,7 @@ namespace Plugin
                     item.Dsn = Consts.SentryDsn;
                     // Lets Sentry attach personal data by default to every reported event.
                     item.SendDefaultPii = true;
-                    item.StackTraceMode = global::Sentry.StackTraceMode.Enhanced;
+                    item.StackTraceMode = Sentry.StackTraceMode.Enhanced;
                     item.MaxBreadcrumbs = 100;
                     item.Environment = Consts.ReleaseType;
                     item.Release = Consts.ReleaseVersion;
